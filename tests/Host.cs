@@ -14,7 +14,7 @@ static class Host
         {
             root = Path.GetDirectoryName(root);
         }
-        string[] folders = ["stubs/Core", "002_ObrevexNoTutorialButton"];
+        string[] folders = ["stubs/Core", "stubs/HugsLib", "001_ObrevexNoDirt", "002_ObrevexNoTutorialButton"];
         Startup.Run(Directory.CreateTempSubdirectory().FullName, folders.Select(f => Path.Combine(root, f)).ToArray());
     }
 

@@ -15,7 +15,7 @@ public class NoTutorialButtonTests
 
         var lines = Host.Draw(() => MainMenuDrawer.DoMainMenuControls(new Rect(0f, 0f, 170f, 400f)));
 
-        Assert.Equal("[New colony]", lines[0]);
+        Assert.Equal(["[New colony]", "[Mod settings]"], lines);
         Assert.DoesNotContain("[Tutorial]", lines);
         Assert.NotSame(world, Find.World);
         var patches = Harmony.GetPatchInfo(AccessTools.Method(typeof(MainMenuDrawer), nameof(MainMenuDrawer.DoMainMenuControls)));

@@ -1,4 +1,4 @@
-using Harmony;
+using HarmonyLib;
 using System.Linq;
 using UnityEngine;
 using Verse;
