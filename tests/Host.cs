@@ -14,7 +14,8 @@ static class Host
         {
             root = Path.GetDirectoryName(root);
         }
-        string[] folders = ["stubs/Core", "stubs/HugsLib", "001_ObrevexNoDirt", "002_ObrevexNoTutorialButton"];
+        string[] folders = ["stubs/Core", "stubs/HugsLib", "001_ObrevexNoDirt", "002_ObrevexNoTutorialButton",
+            "stubs/MoreFactionInteraction", "003_ObrevexQuestTab"];
         Startup.Run(Directory.CreateTempSubdirectory().FullName, folders.Select(f => Path.Combine(root, f)).ToArray());
     }
 

@@ -1,5 +1,5 @@
 using System.Reflection;
-using Harmony;
+using HarmonyLib;
 using Obrevex.QuestTab.Compatability;
 using Obrevex.QuestTab.Patches;
 using UnityEngine;
@@ -14,7 +14,7 @@ namespace Obrevex.QuestTab
     [StaticConstructorOnStartup]
     public class QuestTabMod : Mod
     {
-        public static HarmonyInstance HarmonyInstance { get; } = HarmonyInstance.Create($"Obrevex.QuestTab.QuestTabMod");
+        public static Harmony HarmonyInstance { get; } = new Harmony($"Obrevex.QuestTab.QuestTabMod");
 
         public static QuestTabModSettings Settings { get; private set; }
 

@@ -1,5 +1,5 @@
 using System.Linq;
-using Harmony;
+using HarmonyLib;
 using RimWorld;
 using RimWorld.Planet;
 using Verse;
