@@ -35,10 +35,11 @@ Find.WindowStack.WindowStackOnGUI();
 Console.WriteLine("-- clicking FilthDirt's Show");
 Click.On("Show", 4);
 Find.WindowStack.WindowStackOnGUI();
+void Type(string row, string text) => Console.WriteLine($"typing {text} into {row}: {(HugsLibMod.TypeInto(row, text) ? "taken" : "refused")}");
+Type("FilthDirt_settings_in_home", "150");
+Type("FilthDirt_settings_in_home", "100");
+Type("FilthDirt_settings_outside_home", "0");
 Find.WindowStack.Windows.Clear();
-Console.WriteLine($"type 150 into FilthDirt in home: {(HugsLibMod.TypeInto("FilthDirt_settings_in_home", "150") ? "taken" : "refused")}");
-Console.WriteLine($"type 100 into FilthDirt in home: {(HugsLibMod.TypeInto("FilthDirt_settings_in_home", "100") ? "taken" : "refused")}");
-Console.WriteLine($"type 0 into FilthDirt outside home: {(HugsLibMod.TypeInto("FilthDirt_settings_outside_home", "0") ? "taken" : "refused")}");
 
 Console.WriteLine("\n== NoDirt: spawning FilthDirt 10 times in the home area and 10 times outside (dev mode on for the first outside)");
 var map = Find.CurrentMap;
