@@ -22,11 +22,16 @@ Click.On("New colony");
 MainMenuDrawer.DoMainMenuControls(new Rect(0f, 0f, 170f, 400f));
 Console.WriteLine($"game started: {Find.World != null}");
 
+void OpenModSettings(string category)
+{
+    Click.On("Mod settings");
+    MainMenuDrawer.DoMainMenuControls(new Rect(0f, 0f, 170f, 400f));
+    Click.On(category);
+    Find.WindowStack.WindowStackOnGUI();
+}
+
 Console.WriteLine("\n== NoDirt: its settings screen, from Mod settings > HugsLib");
-Click.On("Mod settings");
-MainMenuDrawer.DoMainMenuControls(new Rect(0f, 0f, 170f, 400f));
-Click.On("HugsLib");
-Find.WindowStack.WindowStackOnGUI();
+OpenModSettings("HugsLib");
 Console.WriteLine("-- at first");
 Find.WindowStack.WindowStackOnGUI();
 Console.WriteLine("-- clicking the chance toggle's Show");
@@ -93,10 +98,7 @@ Console.WriteLine("\n== QuestTab: the Quests button, with the setting off, then 
 BottomBar("map", WorldRenderMode.None);
 BottomBar("world", WorldRenderMode.Planet);
 Console.WriteLine("-- Mod settings > Quest Tab, clicking its checkbox");
-Click.On("Mod settings");
-MainMenuDrawer.DoMainMenuControls(new Rect(0f, 0f, 170f, 400f));
-Click.On("Quest Tab");
-Find.WindowStack.WindowStackOnGUI();
+OpenModSettings("Quest Tab");
 Click.On("Hide tab when not on the world menu.");
 Find.WindowStack.WindowStackOnGUI();
 Find.WindowStack.WindowStackOnGUI();
