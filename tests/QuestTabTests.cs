@@ -92,10 +92,11 @@ public class QuestTabTests
         var quests = Host.Draw(() => tab.DoWindowContents(TabRect));
         Assert.Equal(["[Quests]", "[Alphabetical]", "[Ascending]", "Caravan request", "Faction: Union", "Trade request ends in 200 ticks", "[Jump to location]",
             "Site", "Faction: Union", "Leaves in 300 ticks", "[Jump to location]"], quests);
+        Add(new SettlementBase(), "Haven");
         tab.TabType = QuestTabType.Bases;
-        Assert.Equal(["Bay", "Market"], Rows(tab));
+        Assert.Equal(["Bay", "Haven", "Market"], Rows(tab));
         tab.TabType = QuestTabType.AllWorldObjects;
-        Assert.Equal(["AbandonedCamp", "Bay", "Market", "Site"], Rows(tab));
+        Assert.Equal(["AbandonedCamp", "Bay", "Haven", "Market", "Site"], Rows(tab));
     }
 
     [Fact]
@@ -130,8 +131,8 @@ public class QuestTabTests
         var objects = Find.World.worldObjects.AllWorldObjects;
         var bumperCrop = Add(new SettlementBase(), "Farm", union, new WorldObjectComp_SettlementBumperCropComp { expiration = 150 });
 
-        Assert.Equal([300, 200, 100, -1, -1, -1, 50], objects.Select(o => (int)o.GetSortKey(SortMode.ExpirationTime)));
-        Assert.Equal([30, 30, -1000, -1000, 1000, -1000, 30], objects.Select(o => (int)o.GetSortKey(SortMode.Hostility)));
+        Assert.Equal([300, 200, 100, -1, -1, -1, 50], objects.Select(o => (int)o.GetSortKey(SortMode.ExpirationTime, QuestTabType.Quests)));
+        Assert.Equal([30, 30, -1000, -1000, 1000, -1000, 30], objects.Select(o => (int)o.GetSortKey(SortMode.Hostility, QuestTabType.Quests)));
         Assert.True(bumperCrop.IsQuest());
         Assert.Equal("Harvest request", bumperCrop.GetQuestLabel());
         bumperCrop.GetComponent<WorldObjectComp_SettlementBumperCropComp>().expiration = 90;
@@ -172,7 +173,7 @@ public class QuestTabTests
         Add(new OtherModSite(), "hidden");
         var tab = new QuestTabWindow();
 
-        Assert.Equal([7, 5], new[] { site.GetSortKey(SortMode.ExpirationTime), site.GetSortKey(SortMode.Hostility) });
+        Assert.Equal([7, 5], new[] { site.GetSortKey(SortMode.ExpirationTime, QuestTabType.Quests), site.GetSortKey(SortMode.Hostility, QuestTabType.Quests) });
         Assert.Equal(["Caravan request", "Signal", "Site"], Rows(tab));
         Assert.Contains("From another mod", Host.Draw(() => tab.DoWindowContents(TabRect)));
         tab.TabType = QuestTabType.Bases;

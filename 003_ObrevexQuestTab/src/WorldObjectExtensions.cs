@@ -16,12 +16,13 @@ namespace Obrevex.QuestTab
         /// Keys are boxed into object; OrderBy compares them with the default comparer, so all keys
         /// within one mode must share one type.
         /// </summary>
-        public static object GetSortKey(this WorldObject worldObject, QuestTabWindow.SortMode mode)
+        public static object GetSortKey(this WorldObject worldObject, QuestTabWindow.SortMode mode, QuestTabWindow.QuestTabType tabType)
         {
             switch(mode)
             {
                 case QuestTabWindow.SortMode.Alphabetical:
-                    return worldObject.GetQuestLabel();
+                    // The label that the row shows: quest labels on the Quests tab only.
+                    return tabType == QuestTabWindow.QuestTabType.Quests ? worldObject.GetQuestLabel() : worldObject.LabelCap;
                 case QuestTabWindow.SortMode.ExpirationTime:
                     // A QuestTab_TicksLeft property on the world object takes precedence over
                     // every comp lookup.

@@ -76,7 +76,7 @@ namespace Obrevex.QuestTab.MainTabWindow
             var rowY = 0f;
 
             // Sort keys are recomputed for every object on every GUI frame.
-            IEnumerable<WorldObject> sites = Find.World.worldObjects.FilterByQuestTabType(TabType).OrderBy(wo => wo.GetSortKey(Sort));
+            IEnumerable<WorldObject> sites = Find.World.worldObjects.FilterByQuestTabType(TabType).OrderBy(wo => wo.GetSortKey(Sort, TabType));
             if (Direction == SortDirection.Descending)
             {
                 // Descending is ascending reversed, so equal keys also come out in reversed order.
