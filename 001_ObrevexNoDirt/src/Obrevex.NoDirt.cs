@@ -23,8 +23,8 @@ namespace Obrevex.NoDirt {
 
         Dictionary<string, bool> showFilthMap = new Dictionary<string, bool>();
         bool showSettings = false;
-        private void showSettingsSetClosure() => showSettings = !showSettings;
-        private bool showSettingsGetClosure() => showSettings;
+        private void toggleShowSettings() => showSettings = !showSettings;
+        private bool getShowSettings() => showSettings;
 
         /// <summary>
         /// Key is defName plus area suffix, e.g. "FilthDirt_settings_in_home". Throws if the handle
@@ -48,7 +48,7 @@ namespace Obrevex.NoDirt {
 
             // Master toggle; its handle is not kept because visibility is read through
             // showSettings.
-            var showSettingsToggle = makeSettingsCategoryToggle(STR_Settings_Chance_Label, showSettingsSetClosure);
+            makeSettingsCategoryToggle(STR_Settings_Chance_Label, toggleShowSettings);
 
             foreach (var filthName in allFilth) {
                 // Seeded before the filth handles are created, because their visibility predicates
@@ -57,7 +57,7 @@ namespace Obrevex.NoDirt {
 
                 // The raw defName is passed as the label, so it is shown untranslated.
                 makeSettingsCategoryToggle(filthName, () => toggleFilth(filthName), filthName)
-                    .VisibilityPredicate = showSettingsGetClosure;
+                    .VisibilityPredicate = getShowSettings;
 
                 makeFilthSetting(filthName, STR_Settings_In_Home);
                 makeFilthSetting(filthName, STR_Settings_Outside_Home);
