@@ -26,7 +26,7 @@ namespace Obrevex.QuestTab
                 case QuestTabWindow.SortMode.ExpirationTime:
                     // A QuestTab_TicksLeft property on the world object takes precedence over
                     // every comp lookup.
-                    if (worldObject.InstanceHasProperty<int>("QuestTab_TicksLeft", out int ticksLeft))
+                    if (worldObject.InstanceHasProperty<int>(Standardized.TicksLeft, out int ticksLeft))
                     {
                         return ticksLeft;
                     }
@@ -50,7 +50,7 @@ namespace Obrevex.QuestTab
                 case QuestTabWindow.SortMode.Hostility:
                     // Unowned objects get -1000 and the player's own objects 1000, bracketing
                     // faction goodwill.
-                    return worldObject.GetInstancePropertyWithFallback("QuestTab_Hostility",
+                    return worldObject.GetInstancePropertyWithFallback(Standardized.Hostility,
                         worldObject.Faction == null ? -1000 : (worldObject.Faction == Find.FactionManager.OfPlayer ? 1000 : worldObject.Faction.GoodwillWith(Find.FactionManager.OfPlayer)));
                 default:
                     throw new Exception($"Unknown soft mode {mode}.");
@@ -93,7 +93,7 @@ namespace Obrevex.QuestTab
             {
                 return false;
             }
-            if (worldObject.InstanceHasProperty<bool>("QuestTab_IsBase", out bool value))
+            if (worldObject.InstanceHasProperty<bool>(Standardized.IsBase, out bool value))
             {
                 return value;
             }
@@ -105,7 +105,7 @@ namespace Obrevex.QuestTab
         {
             // Every filter checks this first, so QuestTab_ShouldHide hides an object from all
             // tabs.
-            return worldObject.GetInstancePropertyWithFallback("QuestTab_ShouldHide", false);
+            return worldObject.GetInstancePropertyWithFallback(Standardized.ShouldHide, false);
         }
 
         public static bool IsQuest(this WorldObject worldObject)
@@ -114,7 +114,7 @@ namespace Obrevex.QuestTab
             {
                 return false;
             }
-            if (worldObject.InstanceHasProperty<bool>("QuestTab_IsQuest", out bool isQuest))
+            if (worldObject.InstanceHasProperty<bool>(Standardized.IsQuest, out bool isQuest))
             {
                 return isQuest;
             }
@@ -141,7 +141,7 @@ namespace Obrevex.QuestTab
         /// </summary>
         public static string GetQuestLabel(this WorldObject worldObject)
         {
-            if (worldObject.InstanceHasProperty<string>("QuestTab_Label", out string value))
+            if (worldObject.InstanceHasProperty<string>(Standardized.Label, out string value))
             {
                 return value;
             }
@@ -160,7 +160,7 @@ namespace Obrevex.QuestTab
 
         public static string GetQuestInspectString(this WorldObject worldObject)
         {
-            if (worldObject.InstanceHasProperty<string>("QuestTab_InspectString", out string value))
+            if (worldObject.InstanceHasProperty<string>(Standardized.InspectString, out string value))
             {
                 return value;
             }
