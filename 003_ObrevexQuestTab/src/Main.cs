@@ -14,7 +14,7 @@ namespace Obrevex.QuestTab
     [StaticConstructorOnStartup]
     public class QuestTabMod : Mod
     {
-        public static Harmony HarmonyInstance { get; } = new Harmony($"Obrevex.QuestTab.QuestTabMod");
+        public static Harmony HarmonyInstance { get; } = new Harmony("Obrevex.QuestTab.QuestTabMod");
 
         public static QuestTabModSettings Settings { get; private set; }
 
@@ -32,8 +32,8 @@ namespace Obrevex.QuestTab
         {
             // Settings is static, so the patch and the settings window read it without holding the
             // mod instance.
-            var settings = Settings = GetSettings<QuestTabModSettings>();
-            if (settings == null)
+            Settings = GetSettings<QuestTabModSettings>();
+            if (Settings == null)
             {
                 Log.Error("Unable to load QuestTabModSettings.");
             }

@@ -13,10 +13,10 @@ namespace Obrevex.QuestTab
         /// Returns false with the fallback when the property is absent; if it exists, the cast to T
         /// throws on a type mismatch.
         /// </summary>
-        public static bool InstanceHasProperty<T>(this object instance, string fieldName, out T value, T fallback = default(T))
+        public static bool InstanceHasProperty<T>(this object instance, string propertyName, out T value, T fallback = default(T))
         {
             var type = instance.GetType();
-            var property = type.GetProperty(fieldName, fieldFlags);
+            var property = type.GetProperty(propertyName, fieldFlags);
             if (property == null)
             {
                 value = fallback;
@@ -26,19 +26,19 @@ namespace Obrevex.QuestTab
             return true;
         }
 
-        public static T GetInstancePropertyWithFallback<T>(this object instance, string fieldName, T fallback = default(T))
+        public static T GetInstancePropertyWithFallback<T>(this object instance, string propertyName, T fallback = default(T))
         {
             var type = instance.GetType();
-            var property = type.GetProperty(fieldName, fieldFlags);
+            var property = type.GetProperty(propertyName, fieldFlags);
             // When the property is missing, the fallback is boxed and cast back to T.
             return (T)(property != null ? property.GetValue(instance, null) : fallback);
 
         }
 
-        public static object GetInstanceProperty(this object instance, string fieldName)
+        public static object GetInstanceProperty(this object instance, string propertyName)
         {
             var type = instance.GetType();
-            var property = type.GetProperty(fieldName, fieldFlags);
+            var property = type.GetProperty(propertyName, fieldFlags);
             // Throws NullReferenceException when the property does not exist; callers must be sure
             // it is there.
             return property.GetValue(instance, null);
